@@ -18,9 +18,14 @@ namespace BaiDuDiskTrans
         static void Main(string[] args)
         {
             var rest = new List<string>(args);
+            if (rest.Count >= 2 && rest[0] == "--api")
+            {
+                ConfigData.aliApiUrl = rest[1];
+                rest.RemoveRange(0, 2);
+            }
             if (rest.Count < 3)
             {
-                Console.WriteLine("usage: BaiDuDiskTrans.exe ACCESS_TOKEN DRIVE_ID FILE...");
+                Console.WriteLine("usage: BaiDuDiskTrans.exe [--api URL] ACCESS_TOKEN DRIVE_ID FILE...");
                 return;
             }
             ConfigData.aliAccessKey = rest[0];

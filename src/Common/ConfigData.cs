@@ -14,6 +14,7 @@ namespace BaiDuDiskTrans.Common
         public static JObject baiduUserInfo { get; set; } = new JObject();
         public static int MaxThreadNum = 5;
         //阿里云盘
+        public static String aliApiUrl = "https://api.aliyundrive.com";
         public static String aliAccessKey = "";
         public static String aliRefreshKey = "";
         public static String aliUserName = "";

@@ -205,7 +205,7 @@ namespace BaiDuDiskTrans.Controlls
             {
                 try
                 {
-                    string url = "https://api.aliyundrive.com/adrive/v2/file/createWithFolders";
+                    string url = ConfigData.aliApiUrl + "/adrive/v2/file/createWithFolders";
                     httpHelpAli.RequestHeaders.Clear();
                     httpHelpAli.ContentType = "application/json";
                     httpHelpAli.ContentTypeCharSet = "UTF-8";
@@ -301,7 +301,7 @@ namespace BaiDuDiskTrans.Controlls
             {
                 try
                 {
-                    string url = "https://api.aliyundrive.com/adrive/v2/file/createWithFolders";
+                    string url = ConfigData.aliApiUrl + "/adrive/v2/file/createWithFolders";
                     httpHelpAli.RequestHeaders.Clear();
                     httpHelpAli.ContentType = "application/json";
                     httpHelpAli.ContentTypeCharSet = "UTF-8";
@@ -455,7 +455,7 @@ namespace BaiDuDiskTrans.Controlls
             {
                 try
                 {
-                    string url = "https://api.aliyundrive.com/v2/file/complete";
+                    string url = ConfigData.aliApiUrl + "/v2/file/complete";
 
 
                     httpHelpAli.RequestHeaders.Clear();
