@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
@@ -65,6 +66,12 @@ namespace BaiDuDiskTrans.Tests
         string[] PartsSent()
         {
             return requests.ToString().Split('\n').Where(line => line.StartsWith("PUT ")).ToArray();
+        }
+
+        /// <summary>Clicks one of the row's buttons as a user would.</summary>
+        void Click(Control button)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
         }
 
         /// <summary>The row ended on success, with this many parts sent and the bytes stored.</summary>
@@ -140,6 +147,36 @@ namespace BaiDuDiskTrans.Tests
             await row.StartUpload();
 
             AssertUploaded(row, 3, content);
+        }
+
+        [Fact]
+        public async Task ClosedRunStopsAndRetrySendsOnlyTheRemainingParts()
+        {
+            var content = RandomBytes(5000, 7);
+            var row = Row("closed.bin", content);
+            bool closed = false;
+            row.ProcessBox.TextChanged += (sender, e) =>
+            {
+                if (!closed && row.ProcessBox.Text.StartsWith("上传中:"))
+                {
+                    closed = true;
+                    Click(row.Controls.OfType<GYControls.Controls.CloseButton>().Single());
+                }
+            };
+
+            await row.StartUpload();
+
+            Assert.StartsWith("上传异常", row.ProcessBox.Text);
+
+            requests.GetStringBuilder().Clear();
+            Click(row.Controls.OfType<Label>().Single());
+            for (int i = 0; i < 100 && row.ProcessBox.Text != "上传成功"; i++)
+            {
+                await Task.Delay(100);
+            }
+
+            AssertUploaded(row, 2, content);
+            Assert.Equal(new[] { "/2", "/3" }, PartsSent().Select(line => line.Substring(line.LastIndexOf('/'), 2)));
         }
     }
 }

@@ -622,7 +622,7 @@ namespace BaiDuDiskTrans.Controlls
                     SetProcee("视频上传中...");
                     // partNum counts from 1 to match the part_number values sent to the server. It
                     // is used as the key into partEtags.
-                    while ((readCount = await fileStream.ReadAsync(partData, 0, partData.Length)) > 0)
+                    while ((readCount = await fileStream.ReadAsync(partData, 0, partData.Length, tokenSource.Token)) > 0)
                     {
                         partNum++;
                         readedNum += readCount;
@@ -650,6 +650,7 @@ namespace BaiDuDiskTrans.Controlls
                             SetProcee(result);
                             return;
                         }
+                        uploadedPart.Add(k);
 
                         // Stops after the last part, so no extra read is made past the part count
                         // the server was given.
