@@ -43,7 +43,8 @@ namespace BaiDuDiskTrans
             form.Controls.Add(list);
             form.Shown += async (sender, e) =>
             {
-                foreach (var row in rows)
+                // A row closed while it waited for its turn is not uploaded.
+                foreach (var row in rows.Where(row => !row.IsDisposed))
                 {
                     await row.StartUpload();
                 }
