@@ -590,15 +590,17 @@ namespace BaiDuDiskTrans.Controlls
 
 
                     // The full-file hashes are computed only when needed and cached for later
-                    // retries.
+                    // retries. Each hash reads to the end, so the stream is rewound after it.
                     if (string.IsNullOrWhiteSpace(fileMd5) && needCheck)
                     {
                         fileMd5 = HashHelp.GetMD5(fileStream).ToUpper();
+                        fileStream.Position = 0;
                     }
 
                     if (string.IsNullOrWhiteSpace(filesha1) && needCheck)
                     {
                         filesha1 = HashHelp.GetSha1(fileStream);
+                        fileStream.Position = 0;
                     }
 
 

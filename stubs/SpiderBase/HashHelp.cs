@@ -26,17 +26,13 @@ namespace SpiderBase.Common
         }
 
         /// <summary>
-        /// Hashes the whole stream from its start and leaves it rewound, so that the caller can
-        /// read it again from byte 0.
+        /// Hashes the stream from its current position and leaves it at its end.
         /// </summary>
         static string HashWhole(HashAlgorithm algorithm, Stream stream)
         {
             using (algorithm)
             {
-                stream.Position = 0;
-                byte[] hash = algorithm.ComputeHash(stream);
-                stream.Position = 0;
-                return ToHex(hash);
+                return ToHex(algorithm.ComputeHash(stream));
             }
         }
 
