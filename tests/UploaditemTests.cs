@@ -119,7 +119,7 @@ namespace BaiDuDiskTrans.Tests
         }
 
         [Fact]
-        public async Task WrongAccessTokenAsksForLogin()
+        public async Task RefusedCreationIsShownAndStoresNothing()
         {
             ConfigData.aliAccessKey = "stale";
             var row = Row("new.bin", RandomBytes(5000, 5));
@@ -127,6 +127,14 @@ namespace BaiDuDiskTrans.Tests
             await row.StartUpload();
 
             Assert.Equal("请重新登陆", row.ProcessBox.Text);
+
+            ConfigData.aliAccessKey = "token";
+            ConfigData.aliDriveId = "unknown";
+            row = Row("new.bin", RandomBytes(5000, 5));
+
+            await row.StartUpload();
+
+            Assert.Equal("上传失败:The resource drive cannot be found.", row.ProcessBox.Text);
             Assert.Empty(Directory.GetFiles(driveFolder));
         }
 

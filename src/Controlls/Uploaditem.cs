@@ -369,7 +369,9 @@ namespace BaiDuDiskTrans.Controlls
                         return re;
                     }
 
-                    return re;
+                    // Neither a rapid upload nor part URLs: the server refused the file.
+                    SetProcee("上传失败:" + getuploadUrlReturn["message"]?.ToString());
+                    return null;
 
                 }
                 catch (Exception ex)
@@ -609,10 +611,14 @@ namespace BaiDuDiskTrans.Controlls
                         var creatReturn = await CreateFile(Path.GetFileName(filePath), ConfigData.aliDriveId, filesha1, partNums, fileLength, fileMd5, "sha1");
                         // An empty dictionary from CreateFile means the server accepted a rapid
                         // upload, so no part data is sent. A non-empty result has filled partEtags
-                        // with fresh URLs.
+                        // with fresh URLs. Null means the failure has already been shown.
                         if (creatReturn != null && creatReturn.Count == 0)
                         {
                             SetProcee("上传成功");
+                            return;
+                        }
+                        if (creatReturn == null)
+                        {
                             return;
                         }
                     }
