@@ -96,13 +96,13 @@ namespace BaiDuDiskTrans.Controlls
                         return true;
                     }
 
-                    SetProcee("获取下载地址失败");
+                    SetProcess("获取下载地址失败");
                     return false;
 
                 }
                 catch (Exception ex)
                 {
-                    SetProcee(ex.Message);
+                    SetProcess(ex.Message);
                     return false;
                 }
 
@@ -145,7 +145,7 @@ namespace BaiDuDiskTrans.Controlls
                 }
                 catch (Exception ex)
                 {
-                    SetProcee(ex.Message);
+                    SetProcess(ex.Message);
                 }
 
                 return "";
@@ -184,7 +184,7 @@ namespace BaiDuDiskTrans.Controlls
                 }
                 catch (Exception ex)
                 {
-                    SetProcee(ex.Message);
+                    SetProcess(ex.Message);
                 }
 
                 return "";
@@ -238,7 +238,7 @@ namespace BaiDuDiskTrans.Controlls
                     // reply as a match.
                     if ((getuploadUrlReturn?["message"]?.ToString() ?? "").Contains("AccessTokenExpired"))
                     {
-                        SetProcee("请重新登陆");
+                        SetProcess("请重新登陆");
                         return null;
                     }
 
@@ -280,7 +280,7 @@ namespace BaiDuDiskTrans.Controlls
                 }
                 catch (Exception ex)
                 {
-                    SetProcee(ex.Message);
+                    SetProcess(ex.Message);
                     return null;
                 }
 
@@ -335,7 +335,7 @@ namespace BaiDuDiskTrans.Controlls
                     if ((getuploadUrlReturn?["message"]?.ToString() ?? "").Contains("AccessTokenExpired"))
                     {
 
-                        SetProcee("请重新登陆");
+                        SetProcess("请重新登陆");
                         return null;
                     }
 
@@ -370,13 +370,13 @@ namespace BaiDuDiskTrans.Controlls
                     }
 
                     // Neither a rapid upload nor part URLs: the server refused the file.
-                    SetProcee("上传失败:" + getuploadUrlReturn["message"]?.ToString());
+                    SetProcess("上传失败:" + getuploadUrlReturn["message"]?.ToString());
                     return null;
 
                 }
                 catch (Exception ex)
                 {
-                    SetProcee(ex.Message);
+                    SetProcess(ex.Message);
                     return null;
                 }
 
@@ -426,7 +426,7 @@ namespace BaiDuDiskTrans.Controlls
                         }
                         if (!string.IsNullOrWhiteSpace(message) && message.Contains("AccessTokenExpired"))
                         {
-                            SetProcee("请重新登录");
+                            SetProcess("请重新登录");
                         }
 
                         // The reply text is cut down to the content between the Message tags.
@@ -437,7 +437,7 @@ namespace BaiDuDiskTrans.Controlls
                 }
                 catch (Exception ex)
                 {
-                    SetProcee(ex.Message);
+                    SetProcess(ex.Message);
                     return "上传失败:" + ex.Message;
 
                 }
@@ -491,7 +491,7 @@ namespace BaiDuDiskTrans.Controlls
                 }
                 catch (Exception ex)
                 {
-                    SetProcee(ex.Message);
+                    SetProcess(ex.Message);
                     return ex.Message;
 
                 }
@@ -508,7 +508,7 @@ namespace BaiDuDiskTrans.Controlls
         /// Can be called from any thread. UI updates are marshalled onto the control's thread, and
         /// only the text "完成" turns green.
         /// </summary>
-        void SetProcee(string text)
+        void SetProcess(string text)
         {
             if (ProcessBox.InvokeRequired)
             {
@@ -614,7 +614,7 @@ namespace BaiDuDiskTrans.Controlls
                         // with fresh URLs. Null means the failure has already been shown.
                         if (creatReturn != null && creatReturn.Count == 0)
                         {
-                            SetProcee("上传成功");
+                            SetProcess("上传成功");
                             return;
                         }
                         if (creatReturn == null)
@@ -627,7 +627,7 @@ namespace BaiDuDiskTrans.Controlls
                     long readedNum = 0;
                     var readCount = 0L;
                     int partNum = 0;
-                    SetProcee("视频上传中...");
+                    SetProcess("视频上传中...");
                     // partNum counts from 1 to match the part_number values sent to the server. It
                     // is used as the key into partEtags.
                     while ((readCount = await fileStream.ReadAsync(partData, 0, partData.Length, tokenSource.Token)) > 0)
@@ -655,7 +655,7 @@ namespace BaiDuDiskTrans.Controlls
                         var result = await UploadPartData(partData, partEtags[k]);
                         if (result != "true")
                         {
-                            SetProcee(result);
+                            SetProcess(result);
                             return;
                         }
                         uploadedPart.Add(k);
@@ -674,26 +674,26 @@ namespace BaiDuDiskTrans.Controlls
                         {
                             partData = new byte[aliBlockSize];
                         }
-                        SetProcee("上传中:" + ((double)readedNum / (double)fileLength * 100).ToString("0.00") + "%");
+                        SetProcess("上传中:" + ((double)readedNum / (double)fileLength * 100).ToString("0.00") + "%");
 
                     }
-                    SetProcee("上传中:100%");
+                    SetProcess("上传中:100%");
                     // Only after every part is sent is the upload finalised. An empty return means
                     // success.
                     var completeUploadReturn = await CompleteUpload();
                     if (!string.IsNullOrWhiteSpace(completeUploadReturn))
                     {
-                        SetProcee("上传失败 " + completeUploadReturn);
+                        SetProcess("上传失败 " + completeUploadReturn);
                         return;
                     }
-                    SetProcee("上传成功");
+                    SetProcess("上传成功");
                     return;
 
                 }
             }
             catch (Exception ex)
             {
-                SetProcee("上传异常:" + ex.Message);
+                SetProcess("上传异常:" + ex.Message);
                 return;
             }
             finally
