@@ -87,9 +87,9 @@ namespace BaiDuDiskTrans.Controlls
                     httpHelpAli.ContentType = "application/json";
                     JObject aliShardLists = new JObject();
                     aliShardLists["content_md5"] = "";
-                    var getuploadUrlReturnstr = await httpHelpAli.GetAsync(url);
-                    var getuploadUrlReturn = JObject.Parse(getuploadUrlReturnstr);
-                    JArray get_upload_urlArray = getuploadUrlReturn?["urls"] as JArray;
+                    var replyText = await httpHelpAli.GetAsync(url);
+                    var reply = JObject.Parse(replyText);
+                    JArray get_upload_urlArray = reply?["urls"] as JArray;
                     if (get_upload_urlArray?.Count > 0)
                     {
                         downloadUrl = get_upload_urlArray[0]["url"]?.ToString();
@@ -128,17 +128,17 @@ namespace BaiDuDiskTrans.Controlls
                     jo["drive_name"] = "default";
                     jo["default"] = true;
                     jo["owner"] = ConfigData.aliUserName;
-                    var getuploadUrlReturnstr = await httpHelpAli.PostAsync(url, jo.ToString());
-                    var getuploadUrlReturn = JObject.Parse(getuploadUrlReturnstr);
+                    var replyText = await httpHelpAli.PostAsync(url, jo.ToString());
+                    var reply = JObject.Parse(replyText);
 
                     // The drive id returned is also stored as the global drive id used by the
                     // later upload calls.
-                    if (!string.IsNullOrWhiteSpace(getuploadUrlReturn?["drive_id"]?.ToString()))
+                    if (!string.IsNullOrWhiteSpace(reply?["drive_id"]?.ToString()))
                     {
-                        ConfigData.aliDriveId = getuploadUrlReturn?["drive_id"]?.ToString();
+                        ConfigData.aliDriveId = reply?["drive_id"]?.ToString();
                         // The result has the form "domain_id|drive_id". An empty string means
                         // failure.
-                        return getuploadUrlReturn?["domain_id"]?.ToString() + "|" + getuploadUrlReturn?["drive_id"]?.ToString();
+                        return reply?["domain_id"]?.ToString() + "|" + reply?["drive_id"]?.ToString();
                     }
 
 
@@ -170,14 +170,14 @@ namespace BaiDuDiskTrans.Controlls
                     JObject jo = new JObject();
                     jo["user_id"] = ConfigData.aliUserId;
 
-                    var getuploadUrlReturnstr = await httpHelpAli.PostAsync(url, jo.ToString());
-                    var getuploadUrlReturn = JObject.Parse(getuploadUrlReturnstr);
+                    var replyText = await httpHelpAli.PostAsync(url, jo.ToString());
+                    var reply = JObject.Parse(replyText);
 
-                    if (!string.IsNullOrWhiteSpace(getuploadUrlReturn?["drive_id"]?.ToString()))
+                    if (!string.IsNullOrWhiteSpace(reply?["drive_id"]?.ToString()))
                     {
                         // Same "domain_id|drive_id" form as CreateDefaultDrive. An empty string
                         // means no default drive was returned.
-                        return getuploadUrlReturn?["domain_id"]?.ToString() + "|" + getuploadUrlReturn?["drive_id"]?.ToString();
+                        return reply?["domain_id"]?.ToString() + "|" + reply?["drive_id"]?.ToString();
                     }
 
 
@@ -231,12 +231,12 @@ namespace BaiDuDiskTrans.Controlls
                         part_info_list.Add(item);
                     }
                     jo["part_info_list"] = part_info_list;
-                    var getuploadUrlReturnstr = await httpHelpAli.PostAsync(url, jo.ToString());
+                    var replyText = await httpHelpAli.PostAsync(url, jo.ToString());
 
-                    var getuploadUrlReturn = JObject.Parse(getuploadUrlReturnstr);
+                    var reply = JObject.Parse(replyText);
                     // An expired token returns null, so StartUpload stops instead of treating the
                     // reply as a match.
-                    if ((getuploadUrlReturn?["message"]?.ToString() ?? "").Contains("AccessTokenExpired"))
+                    if ((reply?["message"]?.ToString() ?? "").Contains("AccessTokenExpired"))
                     {
                         SetProcess("请重新登陆");
                         return null;
@@ -244,16 +244,16 @@ namespace BaiDuDiskTrans.Controlls
 
                     // upload_id and file_id are saved before the match check because
                     // CompleteUpload needs them.
-                    upload_id = getuploadUrlReturn?["upload_id"]?.ToString();
-                    file_id = getuploadUrlReturn["file_id"]?.ToString();
+                    upload_id = reply?["upload_id"]?.ToString();
+                    file_id = reply["file_id"]?.ToString();
                     // A message containing "matched." returns an empty dictionary. StartUpload
                     // reads that as the cue to send the full hashes.
-                    if ((getuploadUrlReturn?["message"]?.ToString()?.ToLower() ?? "").Contains("matched."))
+                    if ((reply?["message"]?.ToString()?.ToLower() ?? "").Contains("matched."))
                     {
                         return re;
                     }
 
-                    JArray get_upload_urlArray = getuploadUrlReturn?["part_info_list"] as JArray;
+                    JArray get_upload_urlArray = reply?["part_info_list"] as JArray;
                     if (get_upload_urlArray?.Count > 0)
                     {
                         foreach (var item in get_upload_urlArray)
@@ -329,10 +329,10 @@ namespace BaiDuDiskTrans.Controlls
                         part_info_list.Add(item);
                     }
                     jo["part_info_list"] = part_info_list;
-                    var getuploadUrlReturnstr = await httpHelpAli.PostAsync(url, jo.ToString());
+                    var replyText = await httpHelpAli.PostAsync(url, jo.ToString());
 
-                    var getuploadUrlReturn = JObject.Parse(getuploadUrlReturnstr);
-                    if ((getuploadUrlReturn?["message"]?.ToString() ?? "").Contains("AccessTokenExpired"))
+                    var reply = JObject.Parse(replyText);
+                    if ((reply?["message"]?.ToString() ?? "").Contains("AccessTokenExpired"))
                     {
 
                         SetProcess("请重新登陆");
@@ -341,15 +341,15 @@ namespace BaiDuDiskTrans.Controlls
 
                     // With rapid_upload true, the server already holds the content. The empty
                     // result tells StartUpload to finish without sending parts.
-                    if ((getuploadUrlReturn?["rapid_upload"]?.ToString()?.ToLower() ?? "") == "true")
+                    if ((reply?["rapid_upload"]?.ToString()?.ToLower() ?? "") == "true")
                     {
                         return re;
                     }
 
-                    upload_id = getuploadUrlReturn?["upload_id"]?.ToString();
-                    file_id = getuploadUrlReturn["file_id"]?.ToString();
+                    upload_id = reply?["upload_id"]?.ToString();
+                    file_id = reply["file_id"]?.ToString();
 
-                    JArray get_upload_urlArray = getuploadUrlReturn?["part_info_list"] as JArray;
+                    JArray get_upload_urlArray = reply?["part_info_list"] as JArray;
                     if (get_upload_urlArray?.Count > 0)
                     {
                         foreach (var item in get_upload_urlArray)
@@ -370,7 +370,7 @@ namespace BaiDuDiskTrans.Controlls
                     }
 
                     // Neither a rapid upload nor part URLs: the server refused the file.
-                    SetProcess("上传失败:" + getuploadUrlReturn["message"]?.ToString());
+                    SetProcess("上传失败:" + reply["message"]?.ToString());
                     return null;
 
                 }
@@ -471,21 +471,21 @@ namespace BaiDuDiskTrans.Controlls
                     jo["file_id"] = file_id;
                     jo["drive_id"] = ConfigData.aliDriveId;
                     jo["upload_id"] = upload_id;
-                    var getuploadUrlReturnstr = await httpHelpAli.PostAsync(url, jo.ToString());
+                    var replyText = await httpHelpAli.PostAsync(url, jo.ToString());
 
 
-                    var getuploadUrlReturn = JObject.Parse(getuploadUrlReturnstr);
+                    var reply = JObject.Parse(replyText);
 
                     // A category field in the reply counts as success and gives an empty string.
                     // Otherwise the server message is returned.
-                    if (!string.IsNullOrWhiteSpace(getuploadUrlReturn?["category"]?.ToString()?.ToLower()))
+                    if (!string.IsNullOrWhiteSpace(reply?["category"]?.ToString()?.ToLower()))
                     {
 
                         return "";
                     }
                     else
                     {
-                        return "上传失败:" + getuploadUrlReturn["message"]?.ToString();
+                        return "上传失败:" + reply["message"]?.ToString();
                     }
 
                 }
