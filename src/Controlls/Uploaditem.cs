@@ -565,9 +565,9 @@ namespace BaiDuDiskTrans.Controlls
                     // MB file sets the part size to 4 MB and gives 1 part.
                     if (aliBlockSize > fileLength)
                     {
-                        aliBlockSize = (int)fileLength;
+                        aliBlockSize = fileLength;
                     }
-                    partNums = (int)Math.Ceiling((double)fileLength / (double)aliBlockSize);
+                    partNums = (int)Math.Ceiling((double)fileLength / aliBlockSize);
                     bool needCheck = false;
                     // An empty partEtags means there are no part URLs yet, so they are requested.
                     // When a retry still has URLs, this step is skipped.
@@ -635,10 +635,9 @@ namespace BaiDuDiskTrans.Controlls
                         partNum++;
                         readedNum += readCount;
 
-                        int k = partNum;
                         // Parts already sent are skipped. The buffer is still resized so that the
                         // next read ends at a part boundary.
-                        if (uploadedPart.Contains(k))
+                        if (uploadedPart.Contains(partNum))
                         {
                             // Example: with 25 MB and 10 MB parts, after part 2 readedNum is 20
                             // MB. The next buffer is then 5 MB, so the last part holds exactly the
@@ -652,13 +651,13 @@ namespace BaiDuDiskTrans.Controlls
 
                         // Any failed part ends this attempt. The message is shown, and the retry
                         // button can start again.
-                        var result = await UploadPartData(partData, partEtags[k]);
+                        var result = await UploadPartData(partData, partEtags[partNum]);
                         if (result != "true")
                         {
                             SetProcess(result);
                             return;
                         }
-                        uploadedPart.Add(k);
+                        uploadedPart.Add(partNum);
 
                         // Stops after the last part, so no extra read is made past the part count
                         // the server was given.
@@ -674,7 +673,7 @@ namespace BaiDuDiskTrans.Controlls
                         {
                             partData = new byte[aliBlockSize];
                         }
-                        SetProcess("上传中:" + ((double)readedNum / (double)fileLength * 100).ToString("0.00") + "%");
+                        SetProcess("上传中:" + ((double)readedNum / fileLength * 100).ToString("0.00") + "%");
 
                     }
                     SetProcess("上传中:100%");
